@@ -1,0 +1,218 @@
+using DG.Tweening;
+using SmartLocalization;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+/// <summary>
+/// A menu button that shows a localized label for its type and runs its action after a short press
+/// animation.
+/// </summary>
+public class ButtonGUI : ShadowBehaviour, IPointerClickHandler
+{
+    /// <summary>
+    /// Shared across all buttons, so the lookups run once per type rather than once per instance.
+    /// </summary>
+    private static GameManager _gameManager;
+
+    private static LanguageManager _languageManager;
+
+    private static AdManager _adManager;
+
+    public ButtonType Type;
+
+    public TextMeshPro Text;
+
+    /// <summary>
+    /// Static, so while any button's animation is running every button ignores clicks; it clears
+    /// when the tween completes.
+    /// </summary>
+    private static bool _isPressed;
+
+    public void OnEnable()
+    {
+        if (_gameManager == null)
+        {
+            _gameManager = MonoSingleton<GameManager>.Instance;
+        }
+
+        if (_adManager == null)
+        {
+            _adManager = MonoSingleton<AdManager>.Instance;
+        }
+
+        if (_languageManager == null)
+        {
+            _languageManager = LanguageManager.Instance;
+        }
+
+        // The label is refreshed on each enable, so text follows a language change the next time
+        // the button is shown.
+        Text = GetComponentInChildren<TextMeshPro>();
+
+        if (Text != null)
+        {
+            // Types with no case here, such as Colors, Sound or Daily, keep whatever text they
+            // already had.
+            switch (Type)
+            {
+                case ButtonType.Play:
+                    Text.text = _languageManager.GetTextValue("GUIPlay");
+                    break;
+                case ButtonType.Pause:
+                    Text.text = _languageManager.GetTextValue("GUIPause");
+                    break;
+                case ButtonType.Settings:
+                    Text.text = _languageManager.GetTextValue("GUISettings");
+                    break;
+                case ButtonType.Undo:
+                    Text.text = _languageManager.GetTextValue("GUIUndo");
+                    break;
+                case ButtonType.Replay:
+                    Text.text = _languageManager.GetTextValue("GUIReplay");
+                    break;
+                case ButtonType.Quit:
+                    Text.text = _languageManager.GetTextValue("GUIQuit");
+                    break;
+                case ButtonType.Rate:
+                    Text.text = _languageManager.GetTextValue("GUIRate");
+                    break;
+                case ButtonType.Back:
+                    Text.text = _languageManager.GetTextValue("GUIBack");
+                    break;
+                case ButtonType.LocalLeaderboard:
+                    Text.text = _languageManager.GetTextValue("GUICharts");
+                    break;
+                case ButtonType.GooglePlay:
+                    Text.text = _languageManager.GetTextValue("GUIGooglePlay");
+                    break;
+                case ButtonType.Leaderboard:
+                    Text.text = _languageManager.GetTextValue("GUILeaderboard");
+                    break;
+                case ButtonType.Achievements:
+                    Text.text = _languageManager.GetTextValue("GUIAchievements");
+                    break;
+
+                case ButtonType.Share:
+                    Text.text = _languageManager.GetTextValue("GUIShare");
+                    break;
+            }
+        }
+    }
+
+    private void RunAction()
+    {
+        // The action runs only when the punch tween finishes, 0.25 seconds after the click.
+        transform.DOPunchScale(new Vector3(-0.1f, -0.1f, -0.1f), 0.25f).OnComplete(() =>
+        {
+            _isPressed = false;
+            var manager = _gameManager;
+
+            switch (Type)
+            {
+                case ButtonType.Play:
+                    // Play acts as the daily game start when pressed from the daily menu,
+                    // otherwise it opens the play menu.
+                    if (manager.State == GameState.DailyMenu)
+                    {
+                        // The daily game always uses the full deck.
+                        manager.ShortDeck = false;
+                        manager.IsDailyGame = true;
+                        manager.SetState(GameState.Game);
+                    }
+                    else
+                    {
+                        manager.SetState(GameState.PlayMenu);
+                    }
+
+                    break;
+                case ButtonType.Share:
+                {
+                    MonoSingleton<Tools>.Instance.Share();
+                    break;
+                }
+                case ButtonType.Pause:
+                    manager.SetState(GameState.Pause);
+                    break;
+                case ButtonType.Colors:
+                    manager.SwitchColors();
+                    break;
+                case ButtonType.Quit:
+                    manager.SetState(GameState.MainMenu);
+                    break;
+                case ButtonType.Back:
+                    manager.SetState(GameState.MainMenu);
+                    break;
+                case ButtonType.LocalLeaderboard:
+                    manager.SetState(GameState.ChartsMenu);
+                    break;
+                case ButtonType.GooglePlay:
+                    manager.GooglePlayAuthenticate(false);
+                    break;
+                case ButtonType.Leaderboard:
+                    manager.ShowLeaderboard();
+                    break;
+                case ButtonType.Achievements:
+                    manager.ShowAchievements();
+                    break;
+                case ButtonType.Settings:
+                    manager.SetState(GameState.SettingsMenu);
+                    break;
+                case ButtonType.Rate:
+                    Application.OpenURL("market://details?id=com.garralix.pairsolitaire");
+                    break;
+                case ButtonType.Help:
+                    manager.SetState(GameState.HelpMenu);
+                    break;
+                case ButtonType.Sound:
+                    manager.SwitchSound();
+                    break;
+                case ButtonType.Music:
+                    manager.SwitchMusic();
+                    break;
+                case ButtonType.Hints:
+                    manager.SwitchHints();
+                    break;
+                case ButtonType.Easy:
+                    manager.ShortDeck = true;
+                    manager.SetState(GameState.Game);
+                    break;
+                case ButtonType.Hard:
+                    manager.ShortDeck = false;
+                    manager.SetState(GameState.Game);
+                    break;
+                case ButtonType.Daily:
+                    manager.ShortDeck = false;
+                    manager.IsDailyGame = true;
+                    manager.SetState(GameState.Game);
+
+                    break;
+                case ButtonType.Undo:
+                    manager.Undo();
+
+                    break;
+                case ButtonType.Replay:
+                    manager.ReplayLast();
+
+                    break;
+            }
+        });
+    }
+
+    public void OnPointerClick(PointerEventData eventData)
+    {
+        if (_isPressed)
+        {
+            return;
+        }
+
+        _isPressed = true;
+        var manager = _gameManager;
+        // The sound toggle passes a flag to the tick so it can be treated apart from other
+        // buttons.
+        var isSound = Type == ButtonType.Sound;
+        manager.PlayTick(isSound);
+
+        RunAction();
+    }
+}
