@@ -175,10 +175,12 @@ public class ButtonGUI : ShadowBehaviour, IPointerClickHandler
                     break;
                 case ButtonType.Easy:
                     manager.ShortDeck = true;
+                    manager.IsDailyGame = false;
                     manager.SetState(GameState.Game);
                     break;
                 case ButtonType.Hard:
                     manager.ShortDeck = false;
+                    manager.IsDailyGame = false;
                     manager.SetState(GameState.Game);
                     break;
                 case ButtonType.Daily:

@@ -76,7 +76,7 @@ public static class Extensions
         initial.AddRange(newList);
     }
 
-    public static string ConcatStrings(string format, string s1)
+    public static string ConcatStrings(this string format, string s1)
     {
         // Builds with ConcatFormat instead of string.Format.
         var builder = new StringBuilder(10);
@@ -86,7 +86,7 @@ public static class Extensions
         return builder.ToString();
     }
 
-    public static string ConcatStrings(string format, string s1, string s2)
+    public static string ConcatStrings(this string format, string s1, string s2)
     {
         var builder = new StringBuilder(10);
 

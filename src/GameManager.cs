@@ -45,6 +45,7 @@ public class GameManager : MonoSingleton<GameManager>
         { LeaderboardType.Full36Time, "LEADERBOARD_FULL36_TIME_ID" },
         { LeaderboardType.Full52Time, "LEADERBOARD_FULL52_TIME_ID" },
         { LeaderboardType.DailyTime, "LEADERBOARD_DAILY_TIME_ID" },
+        { LeaderboardType.DailyCount, "LEADERBOARD_DAILY_COUNT_ID" },
     };
 
     private int _gamesWon;
@@ -317,7 +318,7 @@ public class GameManager : MonoSingleton<GameManager>
         _dailyGamesWon = PlayerPrefs.GetInt("DailyWon", 0);
         // The daily-won flag is keyed by the daily seed, so it resets on its own when the date
         // changes.
-        string key = "DailyGame_{1}".ConcatStrings(_dailySeed.Format("{0}"));
+        string key = "DailyGame_{0}".ConcatStrings(_dailySeed.Format("{0}"));
         _todayDailyWon = PlayerPrefs.GetBool(key, false);
 
         SetSound(sound);
@@ -1152,7 +1153,7 @@ public class GameManager : MonoSingleton<GameManager>
                 _todayDailyWon = true;
                 _dailyGamesWon++;
                 PlayerPrefs.SetInt("DailyWon", _dailyGamesWon);
-                string key = "DailyGame_{1}".ConcatStrings(_dailySeed.Format("{0}"));
+                string key = "DailyGame_{0}".ConcatStrings(_dailySeed.Format("{0}"));
                 PlayerPrefs.SetBool(key, _todayDailyWon);
             }
 
@@ -1260,8 +1261,8 @@ public class GameManager : MonoSingleton<GameManager>
 
     /// <summary>
     /// The new result is inserted before the first entry with the same card count and a shorter
-    /// time. Otherwise it goes at the front. The list then holds 6 entries and only the first 5 are
-    /// persisted.
+    /// time. Otherwise it goes at the front. The list then holds 6 entries, sorted best first, and
+    /// only the first 5 are persisted.
     /// </summary>
     private void SaveCharts()
     {
@@ -1284,7 +1285,7 @@ public class GameManager : MonoSingleton<GameManager>
 
             list.Insert(index, _winResult);
 
-            Array.Sort(_results36, (x, y) => y.CompareTo(x));
+            list.Sort((x, y) => y.CompareTo(x));
 
             for (int i = 0; i != 5; i++)
             {
@@ -1314,7 +1315,7 @@ public class GameManager : MonoSingleton<GameManager>
 
             list.Insert(index, _winResult);
 
-            Array.Sort(_results52, (x, y) => y.CompareTo(x));
+            list.Sort((x, y) => y.CompareTo(x));
 
             for (int i = 0; i != 5; i++)
             {
@@ -1608,7 +1609,7 @@ public class GameManager : MonoSingleton<GameManager>
                     Debug.Log("POSTING DAILY TIME " + success);
                 });
             // The daily win count is sent as a separate score after the daily time.
-            PlayGamesPlatform.Instance.ReportScore(_dailyGamesWon, _leaderboardKeys[LeaderboardType.DailyTime],
+            PlayGamesPlatform.Instance.ReportScore(_dailyGamesWon, _leaderboardKeys[LeaderboardType.DailyCount],
                 (bool success) =>
                 {
                     Debug.Log("POSTING DAILY WON " + success);

@@ -1,0 +1,24 @@
+public enum ButtonType
+{
+    Play,
+    Pause,
+    Settings,
+    Undo,
+    Replay,
+    Quit,
+    Rate,
+    Back,
+    LocalLeaderboard,
+    GooglePlay,
+    Leaderboard,
+    Achievements,
+    Share,
+    Colors,
+    Sound,
+    Music,
+    Hints,
+    Help,
+    Easy,
+    Hard,
+    Daily
+}

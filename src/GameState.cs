@@ -1,0 +1,12 @@
+public enum GameState
+{
+    MainMenu,
+    PlayMenu,
+    DailyMenu,
+    Game,
+    Pause,
+    WinMenu,
+    ChartsMenu,
+    SettingsMenu,
+    HelpMenu
+}
