@@ -14,6 +14,8 @@ using UnityEngine.EventSystems;
 
 public class Scene
 {
+    private int _crossesShown;
+
     public Scene(string dataPath, TextWriter output, bool adsFail = false)
     {
         Host.Launch(dataPath, output);
@@ -120,11 +122,9 @@ public class Scene
             text.AppendLine("  hint: " + Flat(Game.HintText.text) + " at card " + Board.FindIndex(c => Math.Abs(c.position.y - 22 - Game.Hint.transform.position.y) < 1));
         }
 
-        var crosses = Host.FindAll<Transform>().Count(t => t.gameObject.name == "Cross(Clone)");
-
-        if (crosses > 0)
+        if (_crossesShown > 0)
         {
-            text.AppendLine("  crosses: " + crosses);
+            text.AppendLine("  crosses shown: " + _crossesShown);
         }
 
         return text.ToString();
@@ -169,13 +169,17 @@ public class Scene
     }
 
     /// <summary>
-    /// Lets the animations that a command started run to their end, a second of frames at most.
+    /// Lets the animations that a command started run to their end, a second of frames at most,
+    /// and counts the crosses that showed meanwhile.
     /// </summary>
-    private static void Settle()
+    private void Settle()
     {
+        _crossesShown = 0;
+
         for (var i = 0; i < Host.FramesPerSecond && Host.Animating && !Host.HasQuit; i++)
         {
             Host.Frame();
+            _crossesShown = Math.Max(_crossesShown, Host.FindAll<Transform>().Count(t => t.gameObject.name == "Cross(Clone)"));
         }
     }
 

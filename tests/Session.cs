@@ -18,12 +18,9 @@ public sealed class Session : IDisposable
 
     public readonly StringWriter Output = new StringWriter();
 
-    private readonly bool _adsFail;
-
-    public Session(bool adsFail = false)
+    public Session()
     {
-        _adsFail = adsFail;
-        Scene = new Scene(Folder, Output, adsFail);
+        Scene = new Scene(Folder, Output);
     }
 
     public Scene Scene { get; private set; }
@@ -31,6 +28,8 @@ public sealed class Session : IDisposable
     public GameManager Game => Scene.Game;
 
     public string Screen => Scene.Screen();
+
+    public string Log => Output.ToString();
 
     public List<Card> Chain => Scene.Board.Select(c => c.Card).ToList();
 
@@ -49,10 +48,10 @@ public sealed class Session : IDisposable
     /// <summary>
     /// Leaves the app (quit) and starts it again on the same saved data.
     /// </summary>
-    public Session Relaunch()
+    public Session Relaunch(bool adsFail = false)
     {
         Scene.Run("quit");
-        Scene = new Scene(Folder, Output, _adsFail);
+        Scene = new Scene(Folder, Output, adsFail);
         return this;
     }
 

@@ -28,6 +28,7 @@ namespace UnityEngine
             var source = original is Component component ? component.gameObject : original as GameObject;
             var copies = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             var copy = source.CloneTree(copies);
+            copy.name += "(Clone)";
 
             foreach (var behaviour in copies.Values.OfType<Component>())
             {

@@ -192,9 +192,7 @@ namespace UnityEngine
 
         public T Call<T>(string methodName, params object[] args)
         {
-            Print(_name + "." + methodName, args);
-
-            return Result<T>(_name + "." + methodName + "()");
+            return Result<T>(Print(_name + "." + methodName, args));
         }
 
         public override string ToString()
@@ -207,9 +205,12 @@ namespace UnityEngine
             return (T)(typeof(T) == typeof(string) ? (object)name : new AndroidJavaObject(name));
         }
 
-        private protected static void Print(string call, object[] args)
+        private protected static string Print(string call, object[] args)
         {
-            Debug.Log("ANDROID " + call + "(" + string.Join(", ", args) + ")");
+            var text = call + "(" + string.Join(", ", args) + ")";
+            Debug.Log("ANDROID " + text);
+
+            return text;
         }
     }
 
@@ -230,9 +231,7 @@ namespace UnityEngine
 
         public T CallStatic<T>(string methodName, params object[] args)
         {
-            Print(_className + "." + methodName, args);
-
-            return Result<T>(_className + "." + methodName + "()");
+            return Result<T>(Print(_className + "." + methodName, args));
         }
     }
 }

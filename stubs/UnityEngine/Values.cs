@@ -148,18 +148,17 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>
+    /// Nothing is drawn, so playing an animation shows nothing.
+    /// </summary>
     public class Animation : Component
     {
-        public bool isPlaying { get; private set; }
-
         public void Play()
         {
-            isPlaying = true;
         }
 
         public void Stop()
         {
-            isPlaying = false;
         }
     }
 
