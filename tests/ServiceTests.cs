@@ -28,6 +28,19 @@ public class ServiceTests
     }
 
     [Fact]
+    public void DailyFullWinPostsTimeAndCountOncePerDate()
+    {
+        using var session = new Session();
+        session.Do("press Back", "press GooglePlay", "press Daily", "wait 2");
+        var taps = Session.FullClear(session.Chain).Select(i => "tap " + i).ToArray();
+        session.Do(taps).Do("wait 3.5", "press Replay", "wait 2").Do(taps).Do("wait 3.5");
+
+        Assert.Equal(2, Regex.Matches(session.Log, "GOOGLE PLAY score \\d+ to LEADERBOARD_DAILY_TIME_ID").Count);
+        Assert.Equal(2, Regex.Matches(session.Log, "GOOGLE PLAY score 1 to LEADERBOARD_DAILY_COUNT_ID").Count);
+        Assert.Equal(1, UnityEngine.PlayerPrefs.GetInt("DailyWon"));
+    }
+
+    [Fact]
     public void FromTheTwentiethStartTheBannerShowsAndAdMobTakesOverWhenAppodealFails()
     {
         using var session = new Session();

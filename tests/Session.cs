@@ -86,6 +86,69 @@ public sealed class Session : IDisposable
     }
 
     /// <summary>
+    /// Taps, in order, that clear a chain down to its last two cards: a depth-first search that
+    /// tries first the removals leaving the most moves, begun again with other tie-breaks when it
+    /// runs long.
+    /// </summary>
+    public static List<int> FullClear(List<Card> dealt)
+    {
+        var random = new System.Random(1);
+
+        for (var attempt = 0; attempt < 200; attempt++)
+        {
+            var seen = new HashSet<ulong>();
+            var nodes = 0;
+
+            List<int> Search(List<Card> chain)
+            {
+                if (chain.Count == 2)
+                {
+                    return new List<int>();
+                }
+
+                if (++nodes > 20000 || !seen.Add(chain.Aggregate(0UL, (mask, c) => mask | 1UL << (c.Suit * 13 + c.Number))))
+                {
+                    return null;
+                }
+
+                foreach (var i in Moves(chain).OrderByDescending(i => Moves(Without(chain, i)).Count).ThenBy(i => random.Next()))
+                {
+                    var rest = Search(Without(chain, i));
+
+                    if (rest != null)
+                    {
+                        rest.Insert(0, i);
+                        return rest;
+                    }
+                }
+
+                return null;
+            }
+
+            var taps = Search(dealt);
+
+            if (taps != null)
+            {
+                return taps;
+            }
+        }
+
+        return null;
+    }
+
+    private static List<int> Moves(List<Card> chain)
+    {
+        return Enumerable.Range(0, chain.Count)
+            .Where(i => (i >= 2 && Match(chain[i], chain[i - 2])) || (i + 2 < chain.Count && Match(chain[i], chain[i + 2])))
+            .ToList();
+    }
+
+    private static List<Card> Without(List<Card> chain, int index)
+    {
+        return chain.Where((c, i) => i != index).ToList();
+    }
+
+    /// <summary>
     /// Removes cards until none can go, then waits out the three seconds before the win screen.
     /// </summary>
     public Session PlayToEnd()
