@@ -151,12 +151,12 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// The renderer is not rebuilt: a capture writes a blank one-pixel PNG.
+    /// The renderer is not rebuilt: a capture writes a blank (white) one-pixel PNG.
     /// </summary>
     public static class ScreenCapture
     {
         private static readonly byte[] _blankPng = Convert.FromBase64String(
-            "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8/5+hHgAHggJ/PchI7wAAAABJRU5ErkJggg==");
+            "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGP4//8/AAX+Av4N70a4AAAAAElFTkSuQmCC");
 
         public static void CaptureScreenshot(string filename)
         {
