@@ -119,7 +119,7 @@ public class Scene
 
         if (Game.Hint.activeInHierarchy)
         {
-            text.AppendLine("  hint: " + Flat(Game.HintText.text) + " at card " + Board.FindIndex(c => Math.Abs(c.position.y - 22 - Game.Hint.transform.position.y) < 1));
+            text.AppendLine("  hint: " + Flat(Game.HintText.text) + " at card " + board.FindIndex(c => Math.Abs(c.position.y - 22 - Game.Hint.transform.position.y) < 1));
         }
 
         if (_crossesShown > 0)
@@ -191,10 +191,10 @@ public class Scene
         return gameObject;
     }
 
-    private static TextMeshPro Text(string name, Transform parent, string text = "")
+    private static TextMeshPro Text(string name, Transform parent)
     {
         var label = Make(name, parent).AddComponent<TextMeshPro>();
-        label.text = text;
+        label.text = string.Empty;
 
         return label;
     }

@@ -91,10 +91,10 @@ public class PlayTests
     {
         using var session = new Session();
         session.NewGame();
-        var dealt = session.Chain;
+        var dealt = session.Chain.Select(c => c.ToString()).ToList();
         session.PlayToEnd().Do("press Replay", "wait 2");
         Assert.StartsWith("GameGUI", session.Screen);
-        Assert.Equal(dealt, session.Chain.Select(c => c).ToList(), new CardComparer());
+        Assert.Equal(dealt, session.Chain.Select(c => c.ToString()));
     }
 
     [Fact]
@@ -143,12 +143,5 @@ public class PlayTests
 
         session.Do("drag -100");
         Assert.InRange(session.Scene.Camera.position.y, top - 15, top + 15);
-    }
-
-    private class CardComparer : System.Collections.Generic.IEqualityComparer<Card>
-    {
-        public bool Equals(Card a, Card b) => a.ToString() == b.ToString();
-
-        public int GetHashCode(Card card) => card.ToString().GetHashCode();
     }
 }

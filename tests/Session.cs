@@ -74,8 +74,7 @@ public sealed class Session : IDisposable
     public int Removable()
     {
         var chain = Chain;
-        return Enumerable.Range(0, Math.Max(0, chain.Count - 2)).DefaultIfEmpty(-1)
-            .FirstOrDefault(i => i >= 0 && Match(chain[i], chain[i + 2]), -1);
+        return Enumerable.Range(0, Math.Max(0, chain.Count - 2)).FirstOrDefault(i => Match(chain[i], chain[i + 2]), -1);
     }
 
     public int Unmatched()

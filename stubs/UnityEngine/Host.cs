@@ -14,9 +14,9 @@ namespace UnityEngine
 {
     public static class Host
     {
-        public const float FrameTime = 1f / 64;
-
         public const int FramesPerSecond = 64;
+
+        public const float FrameTime = 1f / FramesPerSecond;
 
         internal static readonly List<GameObject> AllObjects = new List<GameObject>();
 

@@ -44,7 +44,7 @@ namespace UnityEngine
         {
             if (obj is GameObject gameObject)
             {
-                gameObject.transform.parent = null;
+                gameObject.transform.SetParent(null);
                 gameObject.DestroyTree();
             }
             else if (obj is Component component)
