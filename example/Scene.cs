@@ -84,8 +84,12 @@ public class Scene
                 Host.Run(seconds);
                 break;
             case "pause":
+                Host.Broadcast("OnApplicationFocus", false);
+                Host.Broadcast("OnApplicationPause", true);
+                break;
             case "resume":
-                Host.Broadcast("OnApplicationPause", words[0] == "pause");
+                Host.Broadcast("OnApplicationPause", false);
+                Host.Broadcast("OnApplicationFocus", true);
                 break;
             case "quit" when !Host.HasQuit:
                 Host.Quit();

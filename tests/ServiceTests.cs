@@ -46,12 +46,13 @@ public class ServiceTests
         using var session = new Session();
         Assert.Contains("RETURNING", session.Log);
 
-        for (var start = 1; start < 20; start++)
+        // Each pause saves two starts (focus loss and pause), each relaunch one: 18 + 2 makes the 20th.
+        for (var start = 2; start < 20; start += 2)
         {
             session.Do("pause");
         }
 
-        session.Relaunch();
+        session.Relaunch().Relaunch();
         Assert.Contains("APPODEAL shows a banner", session.Log);
         session.Do("quit");
         Assert.Contains("APPODEAL hides", session.Log);

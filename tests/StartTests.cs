@@ -13,9 +13,9 @@ public class StartTests
         Assert.Contains("HelpText: How to play", session.Screen);
         Assert.Contains("[Back] Back", session.Screen);
 
-        // Pausing the app saves one more start.
-        session.Do("pause");
-        Assert.Contains("GameStartCount=1", session.Prefs);
+        // Going to the background saves a start for the focus loss and one for the pause; coming back saves none.
+        session.Do("pause", "resume");
+        Assert.Contains("GameStartCount=2", session.Prefs);
 
         session.Relaunch();
         var today = DateTime.Today;
