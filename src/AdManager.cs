@@ -93,6 +93,10 @@ public class AdManager : MonoSingleton<AdManager>, IBannerAdListener, IInterstit
         {
             if(_interstitial!=null)
                 _interstitial.Show();
+            // An AdMob interstitial shows once. Appodeal is asked again: a load clears the failure
+            // flag, and another failure builds a fresh AdMob interstitial.
+            _interstitial = null;
+            Appodeal.cache(InterstitialType);
         }
     }
 
@@ -217,6 +221,7 @@ public class AdManager : MonoSingleton<AdManager>, IBannerAdListener, IInterstit
 
     public void onInterstitialLoaded()
     {
+        _appodealFullscreenFailedToLoad = false;
     }
 
     public void onBannerClicked()

@@ -109,7 +109,7 @@ public class Board
             {
                 // Inserting at a random index while building gives a shuffled deck without a
                 // separate shuffle pass.
-                var i = Random.Range(0, _cardsDeck.Count);
+                var i = Random.Range(0, _cardsDeck.Count + 1);
 
                 _cardsDeck.Insert(i, new Card(s, n));
             }

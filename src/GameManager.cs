@@ -433,13 +433,18 @@ public class GameManager : MonoSingleton<GameManager>
                 break;
             case GameState.PlayMenu:
                 // PlayMenu reached from Pause means resume. It restores the Game state directly
-                // without Reset, so the board, timer and deck are kept.
+                // without Reset, so the board, timer and deck are kept. A game with no pairs left
+                // waits again for its win screen, as the pause cancelled that wait.
                 if (oldState == GameState.Pause)
                 {
                     GameGUI.SetActive(true);
                     State = GameState.Game;
                     _gameReady = true;
                     _boardTransform.gameObject.SetActive(true);
+                    if (FindPair() == null)
+                    {
+                        StartCoroutine(WaitForComplete());
+                    }
                 }
                 else
                 {

@@ -45,7 +45,7 @@ public struct Timer {
         this._thisId = _id ++;
     }
 
-    public static Timer Zero = new Timer(-1, -1, -1);
+    public static Timer Zero = new Timer(0, 0, 0);
 
     public int TotalSeconds {
         get {
@@ -125,13 +125,12 @@ public struct Timer {
     /// </summary>
     public void Update() {
         
-        // Only one second is added per call, however large the frame time is.
+        // Each whole second of the frame time is added, and the part past it is carried over.
         this._ticks += Time.deltaTime; 
 
-        if (_ticks >= 1.0f) {
+        while (_ticks >= 1.0f) {
 
-            // The part of the frame time past one second is dropped, not carried over.
-            this._ticks = 0.0f;
+            this._ticks -= 1.0f;
             this._seconds += 1;
 
             if (this._seconds > 59) {
@@ -148,16 +147,17 @@ public struct Timer {
 
     public override bool Equals(object obj) {
 
-        // Unboxing throws when obj is null or not a Timer.
+        if (!(obj is Timer))
+            return false;
+
         var objAsTimer = (Timer)obj;
         return this == objAsTimer;
     }
 
     public override int GetHashCode() {
         
-        // The id comes from a static counter bumped on each construction and is kept by Reset and
-        // FromSeconds.
-        int hashCode = _thisId.GetHashCode();
+        // Built from the fields that == compares, so equal timers hash alike.
+        int hashCode = ToSeconds().GetHashCode();
         return hashCode;
     }
 

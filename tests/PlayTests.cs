@@ -74,6 +74,12 @@ public class PlayTests
         var left = (session.Chain.Count - 2).ToString();
         session.Do("wait 2");
         Assert.StartsWith("GameGUI", session.Screen);
+
+        // A pause in the three seconds holds the win screen back; the wait starts again on resume.
+        session.Do("press Pause", "wait 3");
+        Assert.StartsWith("PauseGUI", session.Screen);
+        session.Do("press Play", "wait 2");
+        Assert.StartsWith("GameGUI", session.Screen);
         session.Do("wait 1.5");
         Assert.StartsWith("WonGUI", session.Screen);
         Assert.Equal(left, session.Game.WonCardsLeftCountText.text);

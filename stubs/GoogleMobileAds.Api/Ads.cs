@@ -1,5 +1,5 @@
 // Stand-in for Google's AdMob service, which is not rebuilt here: loads finish on a later frame,
-// and each show, hide and destroy is printed.
+// an interstitial shows once a load, and each show, hide and destroy is printed.
 using System;
 using UnityEngine;
 
@@ -79,9 +79,11 @@ namespace GoogleMobileAds.Api
 
         public void Show()
         {
+            // A loaded interstitial shows once; another show needs another load.
             if (_loaded)
             {
                 Debug.Log("ADMOB shows interstitial " + _adUnitId);
+                _loaded = false;
             }
         }
 
