@@ -4,14 +4,10 @@ using StringLeakTest;
 
 public struct Timer {
 
-    private static int _id;
-
     private int _hours;
     private int _minutes;
     private int _seconds;
     private float _ticks;
-
-    private readonly int _thisId;
 
     /// <summary>
     /// Initializes a new instance of the <see cref="Timer"/> struct.
@@ -30,7 +26,6 @@ public struct Timer {
         this._minutes = ((seconds / 60) - (this._hours * 60));
         this._seconds = seconds % 60;
         this._ticks = 0.0f;
-        this._thisId = _id ++;
     }
 
     /// <summary>
@@ -42,7 +37,6 @@ public struct Timer {
         this._minutes = minutes;
         this._seconds = seconds;
         this._ticks = 0.0f;
-        this._thisId = _id ++;
     }
 
     public static Timer Zero = new Timer(0, 0, 0);
