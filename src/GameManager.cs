@@ -1,14 +1,12 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Diagnostics;
 using DG.Tweening;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
 using SmartLocalization;
 using TMPro;
 using UnityEngine;
-using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// Central controller: owns the game state machine, the deck on screen, timers, hints, settings
@@ -133,19 +131,18 @@ public class GameManager : MonoSingleton<GameManager>
         public int CompareTo(object obj)
         {
             WinResult r = (WinResult)obj;
+
+            if (CardsLeft > r.CardsLeft)
             {
-                if (CardsLeft > r.CardsLeft)
-                {
-                    return -1;
-                }
-
-                if (CardsLeft == r.CardsLeft && Timer > r.Timer)
-                {
-                    return -1;
-                }
-
-                return 1;
+                return -1;
             }
+
+            if (CardsLeft == r.CardsLeft && Timer > r.Timer)
+            {
+                return -1;
+            }
+
+            return 1;
         }
     }
 
@@ -532,26 +529,22 @@ public class GameManager : MonoSingleton<GameManager>
 
     public void SwitchMusic()
     {
-        bool newValue = !MusicEnabled;
-        SetMusic(newValue);
+        SetMusic(!MusicEnabled);
     }
 
     public void SwitchSound()
     {
-        bool newValue = !SoundEnabled;
-        SetSound(newValue);
+        SetSound(!SoundEnabled);
     }
 
     public void SwitchHints()
     {
-        bool newValue = !HintsEnabled;
-        SetHints(newValue);
+        SetHints(!HintsEnabled);
     }
 
     public void SwitchColors()
     {
-        bool newValue = !TwoColorDeck;
-        SetColors(newValue);
+        SetColors(!TwoColorDeck);
     }
 
     #endregion
@@ -716,15 +709,13 @@ public class GameManager : MonoSingleton<GameManager>
         Debug.Log("CLEAR");
         if (_boardTransform == null)
         {
-            GameObject boardObj = new GameObject("Board");
-            _boardTransform = boardObj.transform;
+            _boardTransform = new GameObject("Board").transform;
         }
 
         _boardTransform.gameObject.SetActive(true);
         if (_removedTransform == null)
         {
-            GameObject removedObj = new GameObject("Removed");
-            _removedTransform = removedObj.transform;
+            _removedTransform = new GameObject("Removed").transform;
         }
 
         if (_boardCardObjects == null)
@@ -766,7 +757,7 @@ public class GameManager : MonoSingleton<GameManager>
             _crosses = new GameObject[3];
             for (int i = 0; i != 3; i++)
             {
-                _crosses[i] = Instantiate(CrossPrefab) as GameObject;
+                _crosses[i] = Instantiate(CrossPrefab);
                 if (_crosses[i] != null)
                 {
                     _crosses[i].transform.parent = _boardTransform;
@@ -821,14 +812,12 @@ public class GameManager : MonoSingleton<GameManager>
 
         foreach (Card card in cards)
         {
-            CardObject go = Instantiate(CardPrefab) as CardObject;
+            CardObject go = Instantiate(CardPrefab);
             if (go != null)
             {
                 int yPos = -10 * i;
 
-                Transform cardTransform = go.transform;
-
-                cardTransform.parent = _boardTransform;
+                go.transform.parent = _boardTransform;
 
                 go.SetCard(card);
                 go.Deselect();
@@ -898,10 +887,7 @@ public class GameManager : MonoSingleton<GameManager>
                 CardObject found = _gameCardObjects.Find((CardObject c) => { return c.Card == card; });
                 if (found != null)
                 {
-                    Transform t = found.transform;
-                    {
-                        t.parent = _boardTransform;
-                    }
+                    found.transform.parent = _boardTransform;
 
                     found.Deselect();
                     _boardCardObjects.Add(found);
@@ -968,8 +954,7 @@ public class GameManager : MonoSingleton<GameManager>
             Card next = cards[i + 2];
             if (card.Number == next.Number || card.Suit == next.Suit)
             {
-                Card[] match = new Card[2] { card, next };
-                return match;
+                return new[] { card, next };
             }
         }
 
@@ -1089,7 +1074,7 @@ public class GameManager : MonoSingleton<GameManager>
             _crosses[1].transform.DOComplete();
             _crosses[1].SetActive(true);
             _crosses[1].transform.position = targetCrossPos;
-            _crosses[1].transform.DOPunchScale(new Vector3(0.35f, 0.35f, 0.35f), 0.55f, 2, 1f).OnComplete((() => { _crosses[1].SetActive(false); }));
+            _crosses[1].transform.DOPunchScale(new Vector3(0.35f, 0.35f, 0.35f), 0.55f, 2, 1f).OnComplete(() => { _crosses[1].SetActive(false); });
 
             // index > 1 means a card exists two places before. The next condition checks that one
             // exists two places after.
@@ -1099,7 +1084,7 @@ public class GameManager : MonoSingleton<GameManager>
                 _crosses[0].transform.DOComplete();
                 _crosses[0].SetActive(true);
                 _crosses[0].transform.position = targetPrevCrossPos;
-                _crosses[0].transform.DOPunchScale(new Vector3(0.35f, 0.35f, 0.35f), 0.55f, 2, 1f).OnComplete((() => { _crosses[0].SetActive(false); }));
+                _crosses[0].transform.DOPunchScale(new Vector3(0.35f, 0.35f, 0.35f), 0.55f, 2, 1f).OnComplete(() => { _crosses[0].SetActive(false); });
             }
 
             if (index < _boardCardObjects.Count - 2)
@@ -1108,7 +1093,7 @@ public class GameManager : MonoSingleton<GameManager>
                 _crosses[2].transform.DOComplete();
                 _crosses[2].SetActive(true);
                 _crosses[2].transform.position = targetNextCrossPos;
-                _crosses[2].transform.DOPunchScale(new Vector3(0.35f, 0.35f, 0.35f), 0.55f, 2, 1f).OnComplete((() => { _crosses[2].SetActive(false); }));
+                _crosses[2].transform.DOPunchScale(new Vector3(0.35f, 0.35f, 0.35f), 0.55f, 2, 1f).OnComplete(() => { _crosses[2].SetActive(false); });
             }
 
             PlaySound(ErrorClip);
