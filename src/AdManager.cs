@@ -79,8 +79,8 @@ public class AdManager : MonoSingleton<AdManager>, IBannerAdListener, IInterstit
         {
             // Every third accepted attempt shows the video type and the rest show the interstitial
             // type. For example, attempts 3, 6 and 9 are video and 1, 2, 4 and 5 are interstitial.
-            var showAdmob = _fullScreenIndex % 3 == 0;
-            if (showAdmob)
+            var showVideo = _fullScreenIndex % 3 == 0;
+            if (showVideo)
             {
                 Appodeal.show(VideoType);
             }

@@ -162,9 +162,9 @@ public class Board
 
             var card = Cards[i];
 
-            var appCard = GetPairForCard(card);
+            var matchingCard = GetPairForCard(card);
 
-            if (appCard == null)
+            if (matchingCard == null)
             {
                 continue;
             }
@@ -177,16 +177,16 @@ public class Board
 
                 if (result)
                 {
-                    Cards.Insert(i - 1, appCard);
+                    Cards.Insert(i - 1, matchingCard);
                 }
                 else
                 {
-                    Cards.Insert(i + 2, appCard);
+                    Cards.Insert(i + 2, matchingCard);
                 }
             }
             else
             {
-                Cards.Insert(i + 2, appCard);
+                Cards.Insert(i + 2, matchingCard);
             }
         }
 

@@ -18,13 +18,13 @@ public class CameraManager : MonoSingleton<CameraManager>
 
     private bool _isMoving;
 
-    private UnityEngine.Camera _camera;
+    private Camera _camera;
 
     private GameManager _gameManager;
 
     public override void Initialize()
     {
-        _camera = GetComponent<UnityEngine.Camera>();
+        _camera = GetComponent<Camera>();
         _gameManager = MonoSingleton<GameManager>.Instance;
     }
 
@@ -84,28 +84,28 @@ public class CameraManager : MonoSingleton<CameraManager>
             return;
         }
 
-        var scrollAmount = position;
+        var newPosition = position;
 
-        scrollAmount += new Vector3(0, _delta);
+        newPosition += new Vector3(0, _delta);
 
-        if (scrollAmount.y > UpperBound)
+        if (newPosition.y > UpperBound)
         {
-            _delta = UpperBound - scrollAmount.y;
+            _delta = UpperBound - newPosition.y;
             // Past a bound, a tenth of the overshoot is applied back each frame, so the return
             // eases out.
             _delta /= 10;
 
-            scrollAmount += new Vector3(0, _delta, 0);
+            newPosition += new Vector3(0, _delta, 0);
         }
-        else if (scrollAmount.y < _lowerBound)
+        else if (newPosition.y < _lowerBound)
         {
-            _delta = _lowerBound - scrollAmount.y;
+            _delta = _lowerBound - newPosition.y;
             _delta /= 10;
 
-            scrollAmount += new Vector3(0, _delta, 0);
+            newPosition += new Vector3(0, _delta, 0);
         }
 
-        position = scrollAmount;
+        position = newPosition;
 
         // Damping shrinks the step each frame; a longer frame time damps it more.
         _delta *= 0.91f * (1 - dt);

@@ -60,20 +60,20 @@ public class CardObject : ShadowBehaviour, IDragHandler, IPointerClickHandler
         MainFace.color = color;
     }
 
-    public void Initialize(int decPos, float newPosZ, float time = 0.45f)
+    public void Initialize(int boardPosition, float newPosZ, float time = 0.45f)
     {
         position = new Vector3(_baseXPosition, position.y, newPosZ);
 
-        UpdateCardPosition(decPos, time);
+        UpdateCardPosition(boardPosition, time);
     }
 
-    public void UpdateCardPosition(int decPos, float time = 0.45f)
+    public void UpdateCardPosition(int boardPosition, float time = 0.45f)
     {
         // Finishing running tweens first means a new move starts from the final spot of the last
         // one.
         transform.DOComplete();
 
-        _card.BoardPosition = decPos;
+        _card.BoardPosition = boardPosition;
 
         // Same 155-unit spacing the camera uses for its lower bound.
         var newPosY = -Card.BoardPosition * 155f;

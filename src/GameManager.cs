@@ -815,7 +815,7 @@ public class GameManager : MonoSingleton<GameManager>
             CardObject go = Instantiate(CardPrefab);
             if (go != null)
             {
-                int yPos = -10 * i;
+                int zPos = -10 * i;
 
                 go.transform.parent = _boardTransform;
 
@@ -825,10 +825,10 @@ public class GameManager : MonoSingleton<GameManager>
                 _gameCardObjects.Add(go);
                 go.gameObject.name = card.ToString();
 
-                // Later cards get shorter delays, so the deal animates from the last card to the
-                // first. For example, with 36 cards, card 0 waits 1.8 s and card 35 waits 0.05 s.
-                float delay = 0.05f * (cardsCount - i);
-                go.Initialize(i, yPos, delay);
+                // Later cards get shorter moves, so the deal animates from the last card to the
+                // first. For example, with 36 cards, card 0 moves for 1.8 s and card 35 for 0.05 s.
+                float duration = 0.05f * (cardsCount - i);
+                go.Initialize(i, zPos, duration);
                 i++;
             }
         }
@@ -987,7 +987,7 @@ public class GameManager : MonoSingleton<GameManager>
         int nextIndex = index + 2;
 
         CardObject prevcardObj = null, nextCardObj = null;
-        bool isActive = false;
+        bool canRemove = false;
 
         if (prevIndex >= 0)
         {
@@ -1003,20 +1003,20 @@ public class GameManager : MonoSingleton<GameManager>
         {
             if (prevcardObj.Card.Number == selectedCardObj.Card.Number || prevcardObj.Card.Suit == selectedCardObj.Card.Suit)
             {
-                isActive = true;
+                canRemove = true;
             }
         }
 
-        if (!isActive && nextCardObj != null)
+        if (!canRemove && nextCardObj != null)
         {
             if (nextCardObj.Card.Number == selectedCardObj.Card.Number ||
                 nextCardObj.Card.Suit == selectedCardObj.Card.Suit)
             {
-                isActive = true;
+                canRemove = true;
             }
         }
 
-        if (isActive)
+        if (canRemove)
         {
             // Decremented in the rotate tween's OnComplete, which unblocks input.
             _cardsInMovement++;
@@ -1032,16 +1032,16 @@ public class GameManager : MonoSingleton<GameManager>
             WonCardsLeftCountText.text = CardCounterText.text;
             CardCounterAminAnimation.Play();
             // A removed card flies out toward the side it sat on, with a matching spin direction.
-            int sign = selectedCardObj.WasLeft ? -1500 : 1500;
-            int rSign = selectedCardObj.WasLeft ? 180 : -180;
+            int targetX = selectedCardObj.WasLeft ? -1500 : 1500;
+            int targetAngle = selectedCardObj.WasLeft ? 180 : -180;
             selectedCardObj.Select();
             selectedCardObj.PlaySound(Cards[UnityEngine.Random.Range(0, Cards.Length)]);
             // Re-parenting to the removed root takes the card out of the board's bounds and layout
             // before the camera recalculates.
             selectedCardObj.transform.parent = _removedTransform;
             selectedCardObj.transform.DOComplete();
-            selectedCardObj.transform.DOMoveX(sign, 0.55f).SetEase(Ease.InOutCubic);
-            selectedCardObj.transform.DOLocalRotate(new Vector3(0, 0, rSign), 0.55f).SetEase(Ease.InOutCubic).OnComplete(() =>
+            selectedCardObj.transform.DOMoveX(targetX, 0.55f).SetEase(Ease.InOutCubic);
+            selectedCardObj.transform.DOLocalRotate(new Vector3(0, 0, targetAngle), 0.55f).SetEase(Ease.InOutCubic).OnComplete(() =>
             {
                 selectedCardObj.transform.localRotation = Quaternion.Euler(0, 0, 0);
                 _cardsInMovement--;
@@ -1164,12 +1164,12 @@ public class GameManager : MonoSingleton<GameManager>
         bool isMirroredMovement = false;
         foreach (CardObject card in _gameCardObjects)
         {
-            int sign = isMirroredMovement ? -1500 : 1500;
-            int rSign = isMirroredMovement ? 180 : -180;
+            int targetX = isMirroredMovement ? -1500 : 1500;
+            int targetAngle = isMirroredMovement ? 180 : -180;
             isMirroredMovement = !isMirroredMovement;
             card.transform.DOComplete();
-            card.transform.DOMoveX(sign, 0.55f).SetEase(Ease.InOutCubic);
-            card.transform.DOLocalRotate(new Vector3(0, 0, rSign), 0.55f).SetEase(Ease.InOutCubic).OnComplete(() =>
+            card.transform.DOMoveX(targetX, 0.55f).SetEase(Ease.InOutCubic);
+            card.transform.DOLocalRotate(new Vector3(0, 0, targetAngle), 0.55f).SetEase(Ease.InOutCubic).OnComplete(() =>
             {
                 card.transform.localRotation = Quaternion.Euler(0, 0, 0);
                 card.SetActive(false);
