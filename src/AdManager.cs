@@ -24,7 +24,7 @@ public class AdManager : MonoSingleton<AdManager>, IBannerAdListener, IInterstit
     private AdRequest _request;
     private bool _appodealBannerFailedToLoad;
     private bool _appodealFullscreenFailedToLoad;
-    public bool Recieved { get; private set; }
+    public bool Received { get; private set; }
 
     public void Initialize()
     {
@@ -54,7 +54,7 @@ public class AdManager : MonoSingleton<AdManager>, IBannerAdListener, IInterstit
         Appodeal.setInterstitialCallbacks(this);
 
         Appodeal.initialize("YOUR_APPODEAL_APP_KEY");
-        Recieved = false;
+        Received = false;
     }
 
     public IEnumerator ShowAdsAfterTime(float waitTime)
@@ -108,7 +108,7 @@ public class AdManager : MonoSingleton<AdManager>, IBannerAdListener, IInterstit
             return;
         // This stays set while a banner is on screen so it is not shown twice. HideBanner clears
         // it.
-        if (Recieved)
+        if (Received)
             return;
         
         // Once an Appodeal banner fails, this flag is never cleared, so AdMob serves banners for
@@ -119,7 +119,7 @@ public class AdManager : MonoSingleton<AdManager>, IBannerAdListener, IInterstit
             {
                 Debug.Log("SHOWING ADMOB BANNER");
                 _bannerView.Show();
-                Recieved = true;
+                Received = true;
             }
         }
         else if(Appodeal.isLoaded(BannerType))
@@ -144,7 +144,7 @@ public class AdManager : MonoSingleton<AdManager>, IBannerAdListener, IInterstit
         {
             Appodeal.hide(BannerType);
         }
-        Recieved = false;
+        Received = false;
     }
 
     public void onBannerFailedToLoad()
@@ -194,7 +194,7 @@ public class AdManager : MonoSingleton<AdManager>, IBannerAdListener, IInterstit
     {
         StopAllCoroutines();
         Debug.Log("APPODEAL BANNER SHOWN");
-        Recieved = true;
+        Received = true;
     }
 
     public void onInterstitialClosed()

@@ -25,7 +25,7 @@ public class GameManager : MonoSingleton<GameManager>
     public bool UseGooglePlay = true;
 
     private readonly
-        Dictionary<AchievementType, string> _achievmentsKeys = new Dictionary<AchievementType, string>
+        Dictionary<AchievementType, string> _achievementsKeys = new Dictionary<AchievementType, string>
     {
         { AchievementType.First36, "ACHIEVEMENT_FIRST36_ID" },
         { AchievementType.First52, "ACHIEVEMENT_FIRST52_ID" },
@@ -986,12 +986,12 @@ public class GameManager : MonoSingleton<GameManager>
         int prevIndex = index - 2;
         int nextIndex = index + 2;
 
-        CardObject prevcardObj = null, nextCardObj = null;
+        CardObject prevCardObj = null, nextCardObj = null;
         bool canRemove = false;
 
         if (prevIndex >= 0)
         {
-            prevcardObj = _boardCardObjects[prevIndex];
+            prevCardObj = _boardCardObjects[prevIndex];
         }
 
         if (nextIndex < _boardCardObjects.Count)
@@ -999,9 +999,9 @@ public class GameManager : MonoSingleton<GameManager>
             nextCardObj = _boardCardObjects[nextIndex];
         }
 
-        if (prevcardObj != null)
+        if (prevCardObj != null)
         {
-            if (prevcardObj.Card.Number == selectedCardObj.Card.Number || prevcardObj.Card.Suit == selectedCardObj.Card.Suit)
+            if (prevCardObj.Card.Number == selectedCardObj.Card.Number || prevCardObj.Card.Suit == selectedCardObj.Card.Suit)
             {
                 canRemove = true;
             }
@@ -1498,14 +1498,14 @@ public class GameManager : MonoSingleton<GameManager>
 
         if (ShortDeck)
         {
-            PlayGamesPlatform.Instance.ReportProgress(_achievmentsKeys[AchievementType.First36], 100, (bool success) =>
+            PlayGamesPlatform.Instance.ReportProgress(_achievementsKeys[AchievementType.First36], 100, (bool success) =>
             {
                 Debug.Log("POSTING ACHIEVEMENT First36" + success);
             });
 
             if (fullGame)
             {
-                PlayGamesPlatform.Instance.ReportProgress(_achievmentsKeys[AchievementType.Full36], 100, (bool success) =>
+                PlayGamesPlatform.Instance.ReportProgress(_achievementsKeys[AchievementType.Full36], 100, (bool success) =>
                 {
                     Debug.Log("POSTING ACHIEVEMENT Full36" + success);
                 });
@@ -1513,14 +1513,14 @@ public class GameManager : MonoSingleton<GameManager>
         }
         else
         {
-            PlayGamesPlatform.Instance.ReportProgress(_achievmentsKeys[AchievementType.First52], 100, (bool success) =>
+            PlayGamesPlatform.Instance.ReportProgress(_achievementsKeys[AchievementType.First52], 100, (bool success) =>
             {
                 Debug.Log("POSTING ACHIEVEMENT First52" + success);
             });
 
             if (fullGame)
             {
-                PlayGamesPlatform.Instance.ReportProgress(_achievmentsKeys[AchievementType.Full52], 100, (bool success) =>
+                PlayGamesPlatform.Instance.ReportProgress(_achievementsKeys[AchievementType.Full52], 100, (bool success) =>
                 {
                     Debug.Log("POSTING ACHIEVEMENT Full52" + success);
                 });
@@ -1530,7 +1530,7 @@ public class GameManager : MonoSingleton<GameManager>
         // _gamesPlayed has already been increased for the current game by CompleteGame.
         if (_gamesPlayed >= 10)
         {
-            PlayGamesPlatform.Instance.ReportProgress(_achievmentsKeys[AchievementType.TenGames], 100, (bool success) =>
+            PlayGamesPlatform.Instance.ReportProgress(_achievementsKeys[AchievementType.TenGames], 100, (bool success) =>
             {
                 Debug.Log("POSTING ACHIEVEMENT TenGames" + success);
             });
@@ -1540,13 +1540,13 @@ public class GameManager : MonoSingleton<GameManager>
         {
             if (IsDailyGame)
             {
-                PlayGamesPlatform.Instance.ReportProgress(_achievmentsKeys[AchievementType.Daily], 100, (bool success) =>
+                PlayGamesPlatform.Instance.ReportProgress(_achievementsKeys[AchievementType.Daily], 100, (bool success) =>
                 {
                     Debug.Log("POSTING ACHIEVEMENT Daily" + success);
                 });
                 if (_dailyGamesWon >= 7)
                 {
-                    PlayGamesPlatform.Instance.ReportProgress(_achievmentsKeys[AchievementType.HardWeek], 100, (bool success) =>
+                    PlayGamesPlatform.Instance.ReportProgress(_achievementsKeys[AchievementType.HardWeek], 100, (bool success) =>
                     {
                         Debug.Log("POSTING ACHIEVEMENT HardWeek" + success);
                     });
@@ -1555,7 +1555,7 @@ public class GameManager : MonoSingleton<GameManager>
 
             if (_undoUsed == 0)
             {
-                PlayGamesPlatform.Instance.ReportProgress(_achievmentsKeys[AchievementType.NoUndo], 100, (bool success) =>
+                PlayGamesPlatform.Instance.ReportProgress(_achievementsKeys[AchievementType.NoUndo], 100, (bool success) =>
                 {
                     Debug.Log("POSTING ACHIEVEMENT NoUndo" + success);
                 });
@@ -1563,7 +1563,7 @@ public class GameManager : MonoSingleton<GameManager>
 
             if (_gamesWon >= 10)
             {
-                PlayGamesPlatform.Instance.ReportProgress(_achievmentsKeys[AchievementType.GotIt], 100, (bool success) =>
+                PlayGamesPlatform.Instance.ReportProgress(_achievementsKeys[AchievementType.GotIt], 100, (bool success) =>
                 {
                     Debug.Log("POSTING ACHIEVEMENT GotIt" + success);
                 });
@@ -1589,7 +1589,7 @@ public class GameManager : MonoSingleton<GameManager>
         }
 
         // Leaderboard times are reported in milliseconds, not seconds.
-        int time = _gameTimer.TotalMillisecons;
+        int time = _gameTimer.TotalMilliseconds;
 
         if (IsDailyGame)
         {

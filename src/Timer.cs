@@ -47,7 +47,7 @@ public struct Timer {
         }
     }
 
-    public int TotalMillisecons {
+    public int TotalMilliseconds {
         get {
             return ToSeconds() * 1000;
         }
