@@ -106,23 +106,22 @@ public class ButtonGUI : ShadowBehaviour, IPointerClickHandler
         transform.DOPunchScale(new Vector3(-0.1f, -0.1f, -0.1f), 0.25f).OnComplete(() =>
         {
             _isPressed = false;
-            var manager = _gameManager;
 
             switch (Type)
             {
                 case ButtonType.Play:
                     // Play acts as the daily game start when pressed from the daily menu,
                     // otherwise it opens the play menu.
-                    if (manager.State == GameState.DailyMenu)
+                    if (_gameManager.State == GameState.DailyMenu)
                     {
                         // The daily game always uses the full deck.
-                        manager.ShortDeck = false;
-                        manager.IsDailyGame = true;
-                        manager.SetState(GameState.Game);
+                        _gameManager.ShortDeck = false;
+                        _gameManager.IsDailyGame = true;
+                        _gameManager.SetState(GameState.Game);
                     }
                     else
                     {
-                        manager.SetState(GameState.PlayMenu);
+                        _gameManager.SetState(GameState.PlayMenu);
                     }
 
                     break;
@@ -132,69 +131,69 @@ public class ButtonGUI : ShadowBehaviour, IPointerClickHandler
                     break;
                 }
                 case ButtonType.Pause:
-                    manager.SetState(GameState.Pause);
+                    _gameManager.SetState(GameState.Pause);
                     break;
                 case ButtonType.Colors:
-                    manager.SwitchColors();
+                    _gameManager.SwitchColors();
                     break;
                 case ButtonType.Quit:
-                    manager.SetState(GameState.MainMenu);
+                    _gameManager.SetState(GameState.MainMenu);
                     break;
                 case ButtonType.Back:
-                    manager.SetState(GameState.MainMenu);
+                    _gameManager.SetState(GameState.MainMenu);
                     break;
                 case ButtonType.LocalLeaderboard:
-                    manager.SetState(GameState.ChartsMenu);
+                    _gameManager.SetState(GameState.ChartsMenu);
                     break;
                 case ButtonType.GooglePlay:
-                    manager.GooglePlayAuthenticate(false);
+                    _gameManager.GooglePlayAuthenticate(false);
                     break;
                 case ButtonType.Leaderboard:
-                    manager.ShowLeaderboard();
+                    _gameManager.ShowLeaderboard();
                     break;
                 case ButtonType.Achievements:
-                    manager.ShowAchievements();
+                    _gameManager.ShowAchievements();
                     break;
                 case ButtonType.Settings:
-                    manager.SetState(GameState.SettingsMenu);
+                    _gameManager.SetState(GameState.SettingsMenu);
                     break;
                 case ButtonType.Rate:
                     Application.OpenURL("market://details?id=com.garralix.pairsolitaire");
                     break;
                 case ButtonType.Help:
-                    manager.SetState(GameState.HelpMenu);
+                    _gameManager.SetState(GameState.HelpMenu);
                     break;
                 case ButtonType.Sound:
-                    manager.SwitchSound();
+                    _gameManager.SwitchSound();
                     break;
                 case ButtonType.Music:
-                    manager.SwitchMusic();
+                    _gameManager.SwitchMusic();
                     break;
                 case ButtonType.Hints:
-                    manager.SwitchHints();
+                    _gameManager.SwitchHints();
                     break;
                 case ButtonType.Easy:
-                    manager.ShortDeck = true;
-                    manager.IsDailyGame = false;
-                    manager.SetState(GameState.Game);
+                    _gameManager.ShortDeck = true;
+                    _gameManager.IsDailyGame = false;
+                    _gameManager.SetState(GameState.Game);
                     break;
                 case ButtonType.Hard:
-                    manager.ShortDeck = false;
-                    manager.IsDailyGame = false;
-                    manager.SetState(GameState.Game);
+                    _gameManager.ShortDeck = false;
+                    _gameManager.IsDailyGame = false;
+                    _gameManager.SetState(GameState.Game);
                     break;
                 case ButtonType.Daily:
-                    manager.ShortDeck = false;
-                    manager.IsDailyGame = true;
-                    manager.SetState(GameState.Game);
+                    _gameManager.ShortDeck = false;
+                    _gameManager.IsDailyGame = true;
+                    _gameManager.SetState(GameState.Game);
 
                     break;
                 case ButtonType.Undo:
-                    manager.Undo();
+                    _gameManager.Undo();
 
                     break;
                 case ButtonType.Replay:
-                    manager.ReplayLast();
+                    _gameManager.ReplayLast();
 
                     break;
             }
@@ -209,11 +208,10 @@ public class ButtonGUI : ShadowBehaviour, IPointerClickHandler
         }
 
         _isPressed = true;
-        var manager = _gameManager;
         // The sound toggle passes a flag to the tick so it can be treated apart from other
         // buttons.
         var isSound = Type == ButtonType.Sound;
-        manager.PlayTick(isSound);
+        _gameManager.PlayTick(isSound);
 
         RunAction();
     }

@@ -120,15 +120,13 @@ public class CardObject : ShadowBehaviour, IDragHandler, IPointerClickHandler
 
         transform.DOPunchScale(new Vector3(-0.025f, -0.025f, -0.025f), 0.25f).OnComplete(() =>
         {
-            var manager = _gameManager;
-
             // The state is checked after the animation, so a card clicked as the game leaves play
             // does nothing.
-            if (manager.State == GameState.Game)
+            if (_gameManager.State == GameState.Game)
             {
                 _wasLeft = eventData.worldPosition.x < 0;
 
-                manager.SelectCard(this);
+                _gameManager.SelectCard(this);
             }
         });
     }

@@ -144,29 +144,25 @@ public struct Timer {
         if (!(obj is Timer))
             return false;
 
-        var objAsTimer = (Timer)obj;
-        return this == objAsTimer;
+        return this == (Timer)obj;
     }
 
     public override int GetHashCode() {
         
         // Built from the fields that == compares, so equal timers hash alike.
-        int hashCode = ToSeconds().GetHashCode();
-        return hashCode;
+        return ToSeconds().GetHashCode();
     }
 
     public override string ToString() {
 
-        var _builder = new StringBuilder(10);
+        var builder = new StringBuilder(10);
         // Hours are shown only when nonzero: 65 seconds gives "01:05" and 3725 gives "1:02:05".
         if (_hours > 0) {
-            _builder.ConcatFormat("{0}:{1:00}:{2:00}", _hours, _minutes, _seconds);
+            builder.ConcatFormat("{0}:{1:00}:{2:00}", _hours, _minutes, _seconds);
         } else {
-            _builder.ConcatFormat("{0:00}:{1:00}", _minutes, _seconds);
+            builder.ConcatFormat("{0:00}:{1:00}", _minutes, _seconds);
         }
-        var val = _builder.ToString();
-
-        return val;
+        return builder.ToString();
     }
 
     /// <summary>
@@ -177,8 +173,7 @@ public struct Timer {
     /// <param name="p2">P2.</param>
     public static Timer operator +(Timer p1, Timer p2) {
         
-        int seconds = p1.ToSeconds() + p2.ToSeconds();
-        return new Timer(seconds);
+        return new Timer(p1.ToSeconds() + p2.ToSeconds());
     }
 
     /// <summary>
@@ -208,8 +203,7 @@ public struct Timer {
 
         // Compares fields, not totals, so unnormalised timers with the same total can be unequal
         // while neither is greater than the other.
-        bool value =  ( p1.Hours == p2.Hours &&  p1.Minutes == p2.Minutes && p1.Seconds == p2.Seconds);
-        return value;
+        return p1.Hours == p2.Hours && p1.Minutes == p2.Minutes && p1.Seconds == p2.Seconds;
     }
 
     /// <summary>
@@ -225,10 +219,7 @@ public struct Timer {
 
     public static bool operator >(Timer t1, Timer t2) {
 
-        int seconds1 = t1.ToSeconds();
-        int seconds2 = t2.ToSeconds();
-
-        return seconds1 > seconds2;
+        return t1.ToSeconds() > t2.ToSeconds();
     }
 
     public static bool operator <(Timer t1, Timer t2) {
