@@ -78,8 +78,6 @@ public class CardObject : ShadowBehaviour, IDragHandler, IPointerClickHandler
         // Same 155-unit spacing the camera uses for its lower bound.
         var newPosY = -Card.BoardPosition * 155f;
 
-        position = new Vector3(position.x, position.y, position.z);
-
         transform.DOMoveX(_baseXPosition, time).SetEase(Ease.InOutCubic);
 
         transform.DOMoveY(newPosY, time).SetEase(Ease.InOutCubic).OnComplete(() =>
